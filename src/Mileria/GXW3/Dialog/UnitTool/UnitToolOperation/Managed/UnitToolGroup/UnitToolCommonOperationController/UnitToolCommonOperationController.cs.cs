@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Managed.UnitToolGroup.UnitToolCommonOperationController
+{
+	public partial class UnitToolCommonOperationControllerProxy : IUnitToolCommonOperationController, IDisposable
+	{
+		private unsafe global::Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Native.UnitToolGroup.UnitToolCommonOperationController.IUnitToolCommonOperationController* m_lpcNative;
+
+		private unsafe global::HINSTANCE__* m_hModule;
+
+		private int m_lDNaviFunctionGroupID;
+
+		private int m_lDNaviFunctionCnctID;
+
+		private int m_lErrorCode;
+
+		private void ReleaseNativeMember()
+		{
+			this.ReleaseNativeController();
+		}
+
+		/// <summary>
+		/// Returns a one-byte bool so native callers read it as a C++ bool.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		private unsafe bool IsCreateModule()
+		{
+			bool result = false;
+			if (this.m_hModule != null)
+			{
+				result = true;
+			}
+			return result;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		private unsafe bool FreeUnitToolCommOpeLibrary()
+		{
+			// The handle is cleared after FreeLibrary, so a second call never frees the module
+			// twice and still returns true.
+			global::HINSTANCE__* ptr = this.m_hModule;
+			if (ptr != null)
+			{
+				global::Module1.FreeLibrary(ptr);
+				this.m_hModule = null;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Both branches release the native controller, so the finalizer path frees native memory
+		/// just as an explicit Dispose does.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
+		{
+			if (disposing)
+			{
+				this.ReleaseNativeController();
+			}
+			else
+			{
+				this.ReleaseNativeController();
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			// The native controller is already released, so the finalizer need not run again.
+			GC.SuppressFinalize(this);
+		}
+	}
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace msclr.interop
+{
+	internal class NativeBufferHolder : context_node_base, IDisposable
+	{
+		private unsafe sbyte* _ptr;
+
+		private unsafe void Dispose_reverse()
+		{
+			// Both cleanup paths free the same buffer, so one holder must be disposed only once.
+			global::Module1.operator_delete((void*)this._ptr);
+		}
+
+		private unsafe void Dispose_nomarshal()
+		{
+			global::Module1.operator_delete((void*)this._ptr);
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
+		{
+			if (disposing)
+			{
+				global::Module1.operator_delete((void*)this._ptr);
+			}
+			else
+			{
+				this.Dispose_nomarshal();
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+
+	internal class UnicodeStringHolder : context_node_base, IDisposable
+	{
+		private IntPtr _ip;
+
+		public unsafe UnicodeStringHolder(char** _to_object, string _from_object)
+		{
+			// The copy lives in unmanaged memory and ends with a null terminator; the caller gets
+			// a pointer that stays valid until Dispose.
+			IntPtr intPtr = Marshal.StringToHGlobalUni(_from_object);
+			this._ip = intPtr;
+			*_to_object = (char*)this._ip.ToPointer();
+		}
+
+		private void Dispose_reverse()
+		{
+			if (!(this._ip == IntPtr.Zero))
+			{
+				Marshal.FreeHGlobal(this._ip);
+			}
+		}
+
+		private void Dispose_nomarshal()
+		{
+			if (!(this._ip == IntPtr.Zero))
+			{
+				Marshal.FreeHGlobal(this._ip);
+			}
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
+		{
+			if (disposing)
+			{
+				// A zero handle means nothing was allocated, so there is nothing to free.
+				if (!(this._ip == IntPtr.Zero))
+				{
+					Marshal.FreeHGlobal(this._ip);
+				}
+			}
+			else
+			{
+				this.Dispose_nomarshal();
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
