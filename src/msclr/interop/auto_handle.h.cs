@@ -2,12 +2,25 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace msclr.interop
 {
 	internal class NativeBufferHolder : context_node_base, IDisposable
 	{
 		private unsafe sbyte* _ptr;
+
+		public unsafe NativeBufferHolder(sbyte** _to_object, string _from_object)
+		{
+			// A narrow copy in the system's default code page, ending with a zero, in a block of the
+			// module's C++ heap that Dispose frees.
+			byte[] bytes = Encoding.Default.GetBytes(_from_object);
+			sbyte* ptr = (sbyte*)global::Module1.operator_new((uint)(bytes.Length + 1));
+			Marshal.Copy(bytes, 0, (IntPtr)ptr, bytes.Length);
+			ptr[bytes.Length] = 0;
+			this._ptr = ptr;
+			*_to_object = ptr;
+		}
 
 		private unsafe void Dispose_reverse()
 		{

@@ -16,9 +16,29 @@ namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Managed.UnitToolGroup.U
 
 		private int m_lErrorCode;
 
+		public unsafe UnitToolCommonOperationControllerProxy()
+		{
+			this.m_hModule = global::Module1.LoadLibrary("UnitToolCommOpe.dll");
+			if (this.IsCreateModule())
+			{
+				this.m_lpcNative = global::Module1.CreateUnitToolCommonOperationController();
+			}
+		}
+
 		private void ReleaseNativeMember()
 		{
 			this.ReleaseNativeController();
+		}
+
+		private unsafe void ReleaseNativeController()
+		{
+			global::Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Native.UnitToolGroup.UnitToolCommonOperationController.IUnitToolCommonOperationController* ptr = this.m_lpcNative;
+			if (ptr != null)
+			{
+				global::Module1.ReleaseUnitToolCommonOperationController(ptr);
+				this.m_lpcNative = null;
+			}
+			this.FreeUnitToolCommOpeLibrary();
 		}
 
 		/// <summary>
@@ -64,6 +84,11 @@ namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Managed.UnitToolGroup.U
 			{
 				this.ReleaseNativeController();
 			}
+		}
+
+		~UnitToolCommonOperationControllerProxy()
+		{
+			this.Dispose(false);
 		}
 
 		public void Dispose()

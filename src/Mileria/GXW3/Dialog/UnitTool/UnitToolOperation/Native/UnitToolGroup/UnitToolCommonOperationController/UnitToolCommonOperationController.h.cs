@@ -1,5 +1,21 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.VisualC;
+
 namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Native.UnitToolGroup.UnitToolCommonOperationController
 {
+	/// <summary>
+	/// The unit tool library's native controller, held only through a pointer.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 4)]
+	[NativeCppClass]
+	[DebugInfoInPDB]
+	[UnsafeValueType]
+	[MiscellaneousBits(64)]
+	internal struct IUnitToolCommonOperationController
+	{
+	}
+
 	public class StringID
 	{
 		public StringID()
