@@ -22,13 +22,13 @@ namespace msclr.interop
 			*_to_object = ptr;
 		}
 
-		private unsafe void Dispose_reverse()
+		private unsafe void ReleaseOnDispose()
 		{
 			// Both cleanup paths free the same buffer, so one holder must be disposed only once.
 			global::Module1.operator_delete((void*)this._ptr);
 		}
 
-		private unsafe void Dispose_nomarshal()
+		private unsafe void ReleaseOnFinalize()
 		{
 			global::Module1.operator_delete((void*)this._ptr);
 		}
@@ -42,7 +42,7 @@ namespace msclr.interop
 			}
 			else
 			{
-				this.Dispose_nomarshal();
+				this.ReleaseOnFinalize();
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace msclr.interop
 			*_to_object = (char*)this._ip.ToPointer();
 		}
 
-		private void Dispose_reverse()
+		private void ReleaseOnDispose()
 		{
 			if (!(this._ip == IntPtr.Zero))
 			{
@@ -74,7 +74,7 @@ namespace msclr.interop
 			}
 		}
 
-		private void Dispose_nomarshal()
+		private void ReleaseOnFinalize()
 		{
 			if (!(this._ip == IntPtr.Zero))
 			{
@@ -95,7 +95,7 @@ namespace msclr.interop
 			}
 			else
 			{
-				this.Dispose_nomarshal();
+				this.ReleaseOnFinalize();
 			}
 		}
 
