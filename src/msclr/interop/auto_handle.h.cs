@@ -25,12 +25,12 @@ namespace msclr.interop
 		private unsafe void ReleaseOnDispose()
 		{
 			// Both cleanup paths free the same buffer, so one holder must be disposed only once.
-			global::Module1.operator_delete((void*)this._ptr);
+			global::Module1.operator_delete(this._ptr);
 		}
 
 		private unsafe void ReleaseOnFinalize()
 		{
-			global::Module1.operator_delete((void*)this._ptr);
+			global::Module1.operator_delete(this._ptr);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -38,7 +38,7 @@ namespace msclr.interop
 		{
 			if (disposing)
 			{
-				global::Module1.operator_delete((void*)this._ptr);
+				global::Module1.operator_delete(this._ptr);
 			}
 			else
 			{
@@ -61,8 +61,7 @@ namespace msclr.interop
 		{
 			// The copy lives in unmanaged memory and ends with a null terminator; the caller gets
 			// a pointer that stays valid until Dispose.
-			IntPtr intPtr = Marshal.StringToHGlobalUni(_from_object);
-			this._ip = intPtr;
+			this._ip = Marshal.StringToHGlobalUni(_from_object);
 			*_to_object = (char*)this._ip.ToPointer();
 		}
 

@@ -32,10 +32,9 @@ namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Managed.UnitToolGroup.U
 
 		private unsafe void ReleaseNativeController()
 		{
-			global::Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Native.UnitToolGroup.UnitToolCommonOperationController.IUnitToolCommonOperationController* ptr = this.m_lpcNative;
-			if (ptr != null)
+			if (this.m_lpcNative != null)
 			{
-				global::Module1.ReleaseUnitToolCommonOperationController(ptr);
+				global::Module1.ReleaseUnitToolCommonOperationController(this.m_lpcNative);
 				this.m_lpcNative = null;
 			}
 			this.FreeUnitToolCommOpeLibrary();
@@ -60,10 +59,9 @@ namespace Mileria.GXW3.Dialog.UnitTool.UnitToolOperation.Managed.UnitToolGroup.U
 		{
 			// The handle is cleared after FreeLibrary, so a second call never frees the module
 			// twice and still returns true.
-			global::HINSTANCE__* ptr = this.m_hModule;
-			if (ptr != null)
+			if (this.m_hModule != null)
 			{
-				global::Module1.FreeLibrary(ptr);
+				global::Module1.FreeLibrary(this.m_hModule);
 				this.m_hModule = null;
 			}
 			return true;
