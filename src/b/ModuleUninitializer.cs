@@ -51,7 +51,7 @@ namespace b
 		{
 			// One handler covers both events, so cleanup runs whether the domain unloads or the
 			// process exits.
-			EventHandler value = @SingletonDomainUnload;
+			EventHandler value = this.SingletonDomainUnload;
 			AppDomain.CurrentDomain.DomainUnload += value;
 			AppDomain.CurrentDomain.ProcessExit += value;
 		}

@@ -25,9 +25,9 @@ namespace msclr.interop
 		{
 			uint str_length = (uint)global::Module1.GetLength((ATL.CSimpleStringT*)_from);
 			char* ptr = global::Module1.GetString((ATL.CSimpleStringT*)_from);
-			// The managed string constructor takes an int length, so anything above 2147483647 is
+			// The managed string constructor takes an int length, so anything above int.MaxValue is
 			// refused instead of wrapping to a negative number.
-			if (str_length > 2147483647U)
+			if (str_length > int.MaxValue)
 			{
 				throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
 			}
@@ -88,7 +88,7 @@ namespace msclr.interop
 			{
 				uint str_length = (uint)global::Module1.GetLength((ATL.CSimpleStringT*)_from);
 				char* ptr = global::Module1.GetString((ATL.CSimpleStringT*)_from);
-				if (str_length > 2147483647U)
+				if (str_length > int.MaxValue)
 				{
 					throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
 				}
