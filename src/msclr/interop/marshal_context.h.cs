@@ -1,7 +1,5 @@
 using System;
-using System.Data;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace msclr.interop
